@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace nordeTia.DynamikLight.Views.AtmosSyncViews
+{
+    public partial class Z390_LEDView : UserControl
+    {
+    }
+}
