@@ -1,4 +1,3 @@
-using nordeTia.DynamikLight.Devices.Dynamik;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;

@@ -20,4 +20,10 @@ namespace nordeTia.DynamikLight.Models
     {
         public bool Dir { get; set; }
     }
+
+    public delegate void ColorChangedDelegate(object sender, ColorEventArgs e);
+
+    public delegate void LightingEffectChangedDelegate(LightingEffect lightingEffect);
+
+    public delegate void PageChangedDelegate();
 }

@@ -132,9 +132,9 @@ namespace nordeTia.DynamikLight.Models
         public List<LightingDeviceType> DeviceSequence { get; set; } = new List<LightingDeviceType>();
 
         /// <summary>
-        /// A flags combination that defaults to CPU, GPU and LED fan all being connected.
+        /// A flags combination that defaults to graphics card, motherboard and memory all being connected.
         /// </summary>
-        public LightingDeviceType ConnectedDevices { get; set; } = LightingDeviceType.Cpu | LightingDeviceType.Gpu | LightingDeviceType.LedFan;
+        public LightingDeviceType ConnectedDevices { get; set; } = LightingDeviceType.GraphicsCard | LightingDeviceType.MotherBoard | LightingDeviceType.DRAM;
 
     }
 

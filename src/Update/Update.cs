@@ -52,7 +52,7 @@ namespace nordeTia.DynamikLight.Update
                     appExeName = @"nordeTia.DynamikLight.exe",
                     appName = "nordeTia.DynamikLight.exe",
                     callbackParam = "",
-                    lang = Globalization.LanguageManager.CurrentLanguage=="zh-CN"? "ch":"en",
+                    lang = LanguageManager.CurrentLanguage=="zh-CN"? "ch":"en",
                     theme = "",
                     updateId = "YOUR_UPDATE_ID",
                     updateInfoUrl = "update.vendor.example/api/Client/UpdateInfoEx?appId=YOUR_APP_ID&curVersion=1.0.5.2"

@@ -188,7 +188,7 @@ namespace nordeTia.DynamikLight.Utils
         /// JSON, then UTF-8, then Base64. The output is 4 × ceil(bytes / 3) characters, so 10 UTF-8
         /// bytes give 16 characters.
         /// </summary>
-        public static string LightingParamToJsonToBase64String(object obj)
+        public static string LightingParamToJsonToBase64String(this object obj)
         {
             string jsonStr = JsonConvert.SerializeObject(obj);
 

@@ -1,5 +1,3 @@
-using nordeTia.DynamikLight.Config;
-using nordeTia.DynamikLight.Config.Device;
 using nordeTia.DynamikLight.Models;
 using Newtonsoft.Json;
 using System.Collections.Generic;

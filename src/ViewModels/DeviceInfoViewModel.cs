@@ -1,8 +1,5 @@
 using Anjis.Tool;
 using nordeTia.DynamikLight.Models;
-using nordeTia.DynamikLight.Models.AtmosSyncModels;
-using nordeTia.DynamikLight.Models.Request.AtmosService;
-using nordeTia.DynamikLight.Models.Request.Schedule;
 using nordeTia.DynamikLight.Utils;
 using nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels;
 using nordeTia.DynamikLight.ViewModels.DRAMViewModels;
@@ -164,16 +161,16 @@ namespace nordeTia.DynamikLight.ViewModels
                             switch (item.LightingVersion)
                             {
                                 case LightingVersion.GCard_V:
-                                    DeviceInfos.Add(new VViewModel(item, windowManager, eventAggregator));
+                                    DeviceInfos.Add(new GCardViewModels.VViewModel(item, windowManager, eventAggregator));
                                     break;
                                 case LightingVersion.GCard_N:
-                                    DeviceInfos.Add(new NViewModel(item, windowManager, eventAggregator));
+                                    DeviceInfos.Add(new GCardViewModels.NViewModel(item, windowManager, eventAggregator));
                                     break;
                                 case LightingVersion.GCard_RNG:
-                                    DeviceInfos.Add(new RNGViewModel(item, windowManager, eventAggregator));
+                                    DeviceInfos.Add(new GCardViewModels.RNGViewModel(item, windowManager, eventAggregator));
                                     break;
                                 case LightingVersion.GCard_Kudan:
-                                    DeviceInfos.Add(new KudanViewModel(item, windowManager, eventAggregator));
+                                    DeviceInfos.Add(new GCardViewModels.KudanViewModel(item, windowManager, eventAggregator));
                                     break;
                                 case LightingVersion.GCard_Simple1_1:
                                     DeviceInfos.Add(new Simple1ViewModel(item, windowManager, eventAggregator));

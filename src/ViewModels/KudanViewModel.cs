@@ -2,6 +2,7 @@ using System;
 using nordeTia.DynamikLight.Models;
 using nordeTia.DynamikLight.Models.Param;
 using nordeTia.DynamikLight.Utils;
+using nordeTia.DynamikLight.ViewModels.GCardViewModels;
 using Stylet;
 
 namespace nordeTia.DynamikLight.ViewModels
@@ -91,7 +92,7 @@ namespace nordeTia.DynamikLight.ViewModels
         /// <param name="eventAggregator"></param>
         public KudanViewModel(LightingDeviceInfo lightingDeviceInfo
             , IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo,
-            windowManager)
+            windowManager, eventAggregator)
         {
             // Both pages must exist before CurrentScreen is set and before the config is loaded,
             // because loading the config writes into them.
@@ -147,7 +148,7 @@ namespace nordeTia.DynamikLight.ViewModels
             }
             try
             {
-                this.LightingServiceApi.Excute(param);                
+                LightingServiceApi.Excute(param);                
             }
             catch (Exception e)
             {

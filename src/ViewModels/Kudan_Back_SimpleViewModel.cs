@@ -23,7 +23,7 @@ namespace nordeTia.DynamikLight.ViewModels
             {
                 // Effect7 is added only when RazerStatus reports code 0. Any exception from the
                 // query leaves it out.
-                if ((int)this.LightingServiceApi.RazerStatus().Code == 0)
+                if ((int)LightingServiceApi.RazerStatus().Code == 0)
                 {
                     this.LightingEffects.Add(LightingEffect.Effect7);
                 }

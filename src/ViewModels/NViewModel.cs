@@ -29,7 +29,7 @@ namespace nordeTia.DynamikLight.ViewModels
         }
 
 
-        public NViewModel(LightingDeviceInfo lightingDeviceInfo, IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager)
+        public NViewModel(LightingDeviceInfo lightingDeviceInfo, IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager, eventAggregator)
         {
             NSimpleViewModel = new NSimpleViewModel(eventAggregator);
             // Setting the name also selects the card image shown on the page.

@@ -46,7 +46,7 @@ namespace nordeTia.DynamikLight.ViewModels
 
 
 
-        public RNGViewModel(LightingDeviceInfo lightingDeviceInfo, IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager)
+        public RNGViewModel(LightingDeviceInfo lightingDeviceInfo, IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager, eventAggregator)
         {
             RNGSimpleViewModel = new RNGSimpleViewModel(eventAggregator);
             CurrentScreen = RNGSimpleViewModel;

@@ -86,7 +86,7 @@ namespace nordeTia.DynamikLight.ViewModels
         }
 
 
-        public VViewModel(LightingDeviceInfo lightingDeviceInfo,IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager)
+        public VViewModel(LightingDeviceInfo lightingDeviceInfo,IWindowManager windowManager, IEventAggregator eventAggregator) : base(lightingDeviceInfo, windowManager, eventAggregator)
         {
             V_Back_SimpleViewModel = new V_Back_SimpleViewModel(eventAggregator);
             V_Front_SimpleViewModel = new V_Front_SimpleViewModel(eventAggregator);

@@ -88,7 +88,7 @@ namespace nordeTia.DynamikLight.ViewModels
             try
             {
                 var razerStatus = LightingServiceApi.RazerStatus();
-                if (razerStatus.Code == OperationCode.Correct)
+                if (razerStatus.Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

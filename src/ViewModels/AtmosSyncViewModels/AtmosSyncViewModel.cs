@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Media;
 using nordeTia.DynamikLight.Models;
 using nordeTia.DynamikLight.Models.Param;
-using nordeTia.DynamikLight.Models.Result.Lighting;
 using nordeTia.DynamikLight.Models.Result.LightingService;
 using nordeTia.DynamikLight.Utils;
 using Stylet;
@@ -898,7 +897,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 // enabled; the sequence model and presets are still set up below.
                 LightingDevicesResult lightingDevicesResult = LightingServiceApi.GetDeviceInfo();
 
-                if (lightingDevicesResult.Code == LightingServiceResultCode.Success)
+                if (lightingDevicesResult.Code == ErrorCode.Success)
                 {
                     LightingDevices = lightingDevicesResult.LightingDevices;
 
@@ -956,9 +955,9 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
             {
                 // Effect7 is offered only when this status call succeeds; a failure is shown and
                 // the list stays as it was.
-                RazerStatusResult result = LightingServiceApi.RazerStatus();
+                BaseResult result = LightingServiceApi.RazerStatus();
 
-                if (result.Code == LightingServiceResultCode.Success)
+                if (result.Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

@@ -1,4 +1,3 @@
-using nordeTia.DynamikLight.Events;
 using nordeTia.DynamikLight.Models;
 using System.Collections.Generic;
 using System.Linq;

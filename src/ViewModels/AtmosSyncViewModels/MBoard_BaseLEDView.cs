@@ -1,8 +1,5 @@
-using nordeTia.DynamikLight.Daos;
-using nordeTia.DynamikLight.Events;
 using nordeTia.DynamikLight.Models;
 using nordeTia.DynamikLight.Models.Param;
-using nordeTia.DynamikLight.Models.Rsp;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -100,7 +100,7 @@ namespace nordeTia.DynamikLight.ViewModels.DRAMViewModels
             LightingEffects.Add(LightingEffect.Sleep);
             try
             {
-                if (LightingServiceApi.RazerStatus().Code == eRESULT.RESULT_SUCCESS)
+                if (LightingServiceApi.RazerStatus().Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

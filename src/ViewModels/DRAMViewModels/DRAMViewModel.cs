@@ -1,7 +1,5 @@
-using nordeTia.DynamikLight.Events;
 using nordeTia.DynamikLight.Models;
 using nordeTia.DynamikLight.Models.Param;
-using nordeTia.DynamikLight.Models.Rsp;
 using nordeTia.DynamikLight.Utils;
 using nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels;
 using System;

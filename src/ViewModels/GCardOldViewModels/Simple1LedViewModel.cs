@@ -39,7 +39,7 @@ namespace nordeTia.DynamikLight.ViewModels.GCardOldViewModels
             // Effect7 is added only on a successful status call. Failures are swallowed.
             try
             {
-                if (LightingServiceApi.RazerStatus().Code == eRESULT.RESULT_SUCCESS)
+                if (LightingServiceApi.RazerStatus().Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

@@ -129,7 +129,7 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
             try
             {
                 var res = LightingServiceApi.RazerStatus();
-                if (res.Code == ResultCode.Success)
+                if (res.Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

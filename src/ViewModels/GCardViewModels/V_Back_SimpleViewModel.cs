@@ -63,7 +63,7 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
             // leaves it out silently.
             try
             {
-                if (LightingServiceApi.RazerStatus().Code == eRESULT.RESULT_SUCCESS)
+                if (LightingServiceApi.RazerStatus().Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

@@ -67,7 +67,7 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
             // the list without it.
             try
             {
-                if (LightingServiceApi.RazerStatus().Code == eRESULT.RESULT_SUCCESS)
+                if (LightingServiceApi.RazerStatus().Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

@@ -240,7 +240,7 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
             try
             {
                 var response = LightingServiceApi.Excute(excuteParam);
-                if (response.Code == ResultCode.Success)
+                if (response.Code == ErrorCode.Success)
                 {
                     return true;
                 }
@@ -310,7 +310,7 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
             try
             {
                 var response = LightingServiceApi.Excute(excuteParam);
-                if (response.Code == ResultCode.Success)
+                if (response.Code == ErrorCode.Success)
                 {
                     WindowManagerEx.ShowMessageBoxEx(windowManager, Language.Z390_MS0001);
                     return true;

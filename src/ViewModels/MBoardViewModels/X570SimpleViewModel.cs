@@ -138,7 +138,7 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
                 // leaves it out silently. Because it is added after Sleep, it ends up last in the
                 // list.
                 var checkStatus = LightingServiceApi.RazerStatus();
-                if (checkStatus.Code == ResultCode.Success)
+                if (checkStatus.Code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }

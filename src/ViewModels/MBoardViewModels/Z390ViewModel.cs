@@ -67,7 +67,7 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
             {
                 Utils.Utils.ShowMessageBox(
                     windowManager: windowManager,
-                    message: ex.Message);
+                    msg: ex.Message);
             }
             SaveConfig();
         }

@@ -1,5 +1,3 @@
-using nordeTia.DynamikLight.ViewModels.CPU;
-using nordeTia.DynamikLight.ViewModels.GCard;
 using System.Windows.Controls;
 
 namespace nordeTia.DynamikLight.Views.GCardViews

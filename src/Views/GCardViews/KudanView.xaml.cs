@@ -1,4 +1,4 @@
-namespace nordeTia.DynamikLight.Views
+namespace nordeTia.DynamikLight.Views.GCardViews
 {
     /// <summary>
     /// KudanView.xaml 的交互逻辑
