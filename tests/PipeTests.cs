@@ -9,7 +9,7 @@ namespace DynamikLight.Tests
     public class PipeTests
     {
         [Fact]
-        public void SecondStartReachesTheFirstThroughThePipe()
+        public async Task SecondStartReachesTheFirstThroughThePipe()
         {
             var received = new TaskCompletionSource<string>();
             // The first instance listens as App.OnStartup does.
@@ -19,8 +19,7 @@ namespace DynamikLight.Tests
 
             // Waiting for the pipe to drain exists on Windows only; elsewhere it fails after the message is written.
             Assert.True(error == null || error is PlatformNotSupportedException, error?.ToString());
-            Assert.True(received.Task.Wait(5000));
-            Assert.Equal("ActiveMainWindow", received.Task.Result);
+            Assert.Equal("ActiveMainWindow", await received.Task.WaitAsync(TimeSpan.FromSeconds(5)));
         }
     }
 }
