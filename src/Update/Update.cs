@@ -61,8 +61,8 @@ namespace nordeTia.DynamikLight.Update
                 string jsonString = JsonConvert.SerializeObject(p); ;
 
 
-                // Encoding.Default is the machine's ANSI code page, not the UTF-8 used in Utils,
-                // so non-ASCII text is encoded according to the system locale.
+                // Encoding.Default is UTF-8 on .NET 10, as in Utils, so the updater reads UTF-8
+                // JSON.
                 var tmpBase64 = Convert.ToBase64String(Encoding.Default.GetBytes(jsonString));
 
                 // With UseShellExecute, the "runas" verb raises the UAC prompt. Declining it makes
