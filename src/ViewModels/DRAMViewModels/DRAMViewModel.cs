@@ -258,9 +258,9 @@ namespace nordeTia.DynamikLight.ViewModels.DRAMViewModels
             {
                 IsLoadConfig = true;
                 var config = SelectedConfig as DRAM_Config;
-                config.LightingParams = config.LightingParams ?? new Dictionary<string, LightingParam>();
                 if (config != null)
                 {
+                    config.LightingParams = config.LightingParams ?? new Dictionary<string, LightingParam>();
                     foreach (var item in DRAMLedParams)
                     {
                         if (config.LightingParams.ContainsKey(item.LightingDeviceInfo.Id))

@@ -11,6 +11,7 @@ namespace nordeTia.DynamikLight.Views.MBoardViews
     {
         public X570LedCorrectView()
         {
+            InitializeComponent();
         }
     }
 }

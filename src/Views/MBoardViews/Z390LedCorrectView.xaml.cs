@@ -11,6 +11,7 @@ namespace nordeTia.DynamikLight.Views.MBoardViews
     {
         public Z390LedCorrectView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -10,6 +10,7 @@ namespace nordeTia.DynamikLight.Views.MBoardViews
     {
         public Z390SimpleView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -13,6 +13,7 @@ namespace nordeTia.DynamikLight.Views.MBoardViews
     {
         public Z390View()
         {
+            InitializeComponent();
         }
     }
 }
