@@ -78,10 +78,10 @@ namespace nordeTia.DynamikLight.ViewModels.GCardOldViewModels
         public override void CurrentConfigChanged()
         {
             var d = SelectedConfig as GCardSimple1_Config;
-            // A profile without a Normal parameter gets an empty one before it is read and saved.
-            d.Normal = d.Normal ?? new LightingParam();
             if (d != null)
             {
+                // A profile without a Normal parameter gets an empty one before it is read and saved.
+                d.Normal = d.Normal ?? new LightingParam();
                 Simple1LedViewModel.BaseLightingParam = d?.Normal?.Param;
                 Save();
             }

@@ -172,9 +172,9 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         public override void CurrentConfigChanged()
         {
             var xp_Config = SelectedConfig as Kudan_Config;
-            xp_Config.Normal = xp_Config.Normal ?? new LightingParam2();
             if (xp_Config != null)
             {
+                xp_Config.Normal = xp_Config.Normal ?? new LightingParam2();
                 Kudan_Front_SimpleViewModel.BaseLightingParam = xp_Config?.Normal?.Param1;
                 Kudan_Back_SimpleViewModel.BaseLightingParam = xp_Config?.Normal?.Param2;
 

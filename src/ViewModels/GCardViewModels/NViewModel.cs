@@ -81,10 +81,10 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         public override void CurrentConfigChanged()
         {
             var n_Config = SelectedConfig as N_Config;
-            n_Config.Normal = n_Config.Normal ?? new LightingParam();
 
             if (n_Config != null)
             {
+                n_Config.Normal = n_Config.Normal ?? new LightingParam();
                 NSimpleViewModel.BaseLightingParam = n_Config.Normal.Param;
                 Save();
             }

@@ -86,9 +86,9 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         public override void CurrentConfigChanged()
         {
             var h_Config = SelectedConfig as RNG_Config;
-            h_Config.Normal = h_Config.Normal ?? new LightingParam();
             if (h_Config != null)
             {
+                h_Config.Normal = h_Config.Normal ?? new LightingParam();
                 RNGSimpleViewModel.BaseLightingParam = h_Config.Normal.Param;
                 Save();
             }

@@ -181,10 +181,10 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         public override void CurrentConfigChanged()
         {
             var d = SelectedConfig as V_Config;
-            d.Back_Normal = d.Back_Normal ?? new LightingParam();
-            d.Front_Normal = d.Front_Normal ?? new LightingParam();
             if (d != null)
             {
+                d.Back_Normal = d.Back_Normal ?? new LightingParam();
+                d.Front_Normal = d.Front_Normal ?? new LightingParam();
                 V_Back_SimpleViewModel.BaseLightingParam = d.Back_Normal.Param;
                 V_Front_SimpleViewModel.BaseLightingParam = d.Front_Normal.Param;
                 IsEffectSync = d.IsEffectSync;

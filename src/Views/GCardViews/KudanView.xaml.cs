@@ -3,10 +3,11 @@ namespace nordeTia.DynamikLight.Views.GCardViews
     /// <summary>
     /// KudanView.xaml 的交互逻辑
     /// </summary>
-    public partial class KudanView
+    public partial class KudanView : CWindow
     {
         /// <summary>
-        /// The base type comes from the XAML root element, not here.
+        /// The base class must stay CWindow, matching the XAML root element, or the partials
+        /// conflict.
         /// </summary>
         public KudanView()
         {

@@ -14,6 +14,7 @@ namespace nordeTia.DynamikLight.Views.GCardViews
         /// </summary>
         public Kudan_Front_SimpleView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -13,6 +13,7 @@ namespace nordeTia.DynamikLight.Views.GCardViews
         /// </summary>
         public VView()
         {
+            InitializeComponent();
         }
     }
 }

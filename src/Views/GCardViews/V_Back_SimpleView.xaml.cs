@@ -15,6 +15,7 @@ namespace nordeTia.DynamikLight.Views.GCardViews
         /// </summary>
         public V_Back_SimpleView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -10,6 +10,7 @@ namespace nordeTia.DynamikLight.Views.GCardViews
     {
         public V_Front_SimpleView()
         {
+            InitializeComponent();
         }
     }
 }
