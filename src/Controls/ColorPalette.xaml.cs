@@ -171,6 +171,7 @@ namespace nordeTia.DynamikLight.Controls
         public ColorPalette()
         {
             InitializeComponent();
+            ciclePalette.HueChanged += HueChanged;
 
             // Slider values start at 0, and with V at 0 every hue maps to black, so both start at
             // full.
