@@ -1427,6 +1427,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
             SelectedConfig = ConfigManager.Config.AtmosSyncConfig.Configs[selectedIndex];
             Configs.Clear();
             Configs.AddRange(ConfigManager.Config.AtmosSyncConfig.Configs);
+            CanDeleteConfig = Configs.Count > 1;
         }
 
         public void SaveConfig()

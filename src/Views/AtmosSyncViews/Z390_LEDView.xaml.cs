@@ -4,5 +4,9 @@ namespace nordeTia.DynamikLight.Views.AtmosSyncViews
 {
     public partial class Z390_LEDView : UserControl
     {
+        public Z390_LEDView()
+        {
+            InitializeComponent();
+        }
     }
 }
