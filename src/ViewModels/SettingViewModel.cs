@@ -208,8 +208,9 @@ namespace nordeTia.DynamikLight.ViewModels
             {
             }
 
-            // Checks at most every 5 days. A last check 4 days ago is skipped, 5 days ago runs.
-            if (lastCheckUpdateTime.AddDays(5) <= DateTime.Now)
+            // Checks at most every 5 days, and only with automatic updates on (LoadConfig has read
+            // the setting). A last check 4 days ago is skipped, 5 days ago runs.
+            if (isAutoUpdate && lastCheckUpdateTime.AddDays(5) <= DateTime.Now)
             {
                 Task.Run(() =>
                 {

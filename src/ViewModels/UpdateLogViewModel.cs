@@ -42,8 +42,8 @@ namespace nordeTia.DynamikLight.ViewModels
                 {
                     filePath = "./UpdateLog/en.txt";
                 }
-                // Encoding.Default is the system ANSI code page, so the files must be saved in
-                // that encoding.
+                // On .NET (Core) Encoding.Default is UTF-8, not the ANSI code page, so the files
+                // are saved as UTF-8.
                 using (StreamReader sr = new StreamReader(filePath, Encoding.Default))
                 {
                     UpdateLog = sr.ReadToEnd();
