@@ -92,9 +92,6 @@ namespace nordeTia.DynamikLight.ViewModels
         /// </summary>
         public void ItemDoubleClick()
         {
-            // A double-click on the list's empty space or scroll bar has no device.
-            if (CurDevice == null)
-                return;
             //判断当前设备是否支持迪音律动,如果支持则叠加在律动设备连接列表
             if (ConfigManager.Config.AtmosSyncConfig.Configs.Count > 0 && ConfigManager.Config.AtmosSyncConfig.SelectedIndex < ConfigManager.Config.AtmosSyncConfig.Configs.Count)
             {
