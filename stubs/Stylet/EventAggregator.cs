@@ -1,7 +1,6 @@
 // Part of the project's stand-in for the Stylet MVVM library (not the library itself).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace Stylet
@@ -18,41 +17,29 @@ namespace Stylet
 
     public interface IEventAggregator
     {
-        /// <summary>Subscribes to the given channels, or to the default channel when none is given.</summary>
         void Subscribe(IHandle handler, params string[] channels);
 
-        /// <summary>Leaves the given channels, or all of them when none is given.</summary>
         void Unsubscribe(IHandle handler, params string[] channels);
 
-        /// <summary>Calls Handle on every subscriber of these channels (default channel when none) that handles the message's type.</summary>
+        /// <summary>Calls Handle on every subscriber that handles the message's type.</summary>
         void Publish(object message, params string[] channels);
     }
 
-    /// <summary>Holds its subscribers weakly; delivers on the publishing thread.</summary>
+    /// <summary>
+    /// Holds its subscribers weakly; delivers on the publishing thread. The program uses no
+    /// channels, so they are accepted and ignored.
+    /// </summary>
     public class EventAggregator : IEventAggregator
     {
-        private const string DefaultChannel = "DefaultChannel";
-
-        private sealed class Subscriber
-        {
-            public WeakReference<IHandle> Handler;
-            public HashSet<string> Channels = new HashSet<string>();
-        }
-
         private readonly object gate = new object();
-        private readonly List<Subscriber> subscribers = new List<Subscriber>();
+        private readonly List<WeakReference<IHandle>> subscribers = new List<WeakReference<IHandle>>();
 
         public void Subscribe(IHandle handler, params string[] channels)
         {
             lock (gate)
             {
-                Subscriber subscriber = Find(handler);
-                if (subscriber == null)
-                {
-                    subscriber = new Subscriber { Handler = new WeakReference<IHandle>(handler) };
-                    subscribers.Add(subscriber);
-                }
-                subscriber.Channels.UnionWith(ChannelsOrDefault(channels));
+                if (!subscribers.Exists(s => IsHandler(s, handler)))
+                    subscribers.Add(new WeakReference<IHandle>(handler));
             }
         }
 
@@ -60,28 +47,19 @@ namespace Stylet
         {
             lock (gate)
             {
-                Subscriber subscriber = Find(handler);
-                if (subscriber == null)
-                    return;
-                if (channels == null || channels.Length == 0)
-                    subscriber.Channels.Clear();
-                else
-                    subscriber.Channels.ExceptWith(channels);
-                if (subscriber.Channels.Count == 0)
-                    subscribers.Remove(subscriber);
+                subscribers.RemoveAll(s => IsHandler(s, handler));
             }
         }
 
         public void Publish(object message, params string[] channels)
         {
-            string[] targetChannels = ChannelsOrDefault(channels);
             var receivers = new List<IHandle>();
             lock (gate)
             {
-                subscribers.RemoveAll(s => !s.Handler.TryGetTarget(out _));
-                foreach (Subscriber subscriber in subscribers)
+                subscribers.RemoveAll(s => !s.TryGetTarget(out _));
+                foreach (WeakReference<IHandle> subscriber in subscribers)
                 {
-                    if (subscriber.Handler.TryGetTarget(out IHandle handler) && subscriber.Channels.Overlaps(targetChannels))
+                    if (subscriber.TryGetTarget(out IHandle handler))
                         receivers.Add(handler);
                 }
             }
@@ -101,14 +79,9 @@ namespace Stylet
             }
         }
 
-        private Subscriber Find(IHandle handler)
+        private static bool IsHandler(WeakReference<IHandle> subscriber, IHandle handler)
         {
-            return subscribers.FirstOrDefault(s => s.Handler.TryGetTarget(out IHandle h) && ReferenceEquals(h, handler));
-        }
-
-        private static string[] ChannelsOrDefault(string[] channels)
-        {
-            return channels == null || channels.Length == 0 ? new[] { DefaultChannel } : channels;
+            return subscriber.TryGetTarget(out IHandle h) && ReferenceEquals(h, handler);
         }
     }
 }
