@@ -49,8 +49,13 @@ namespace nordeTia.DynamikLight
                 return;
             }
             // Owned by this process for its whole life. The field keeps it reachable, so the name
-            // stays taken.
-            mutex = new Mutex(true, mutexName);
+            // stays taken. A copy started at the same moment may create it first: this one quits.
+            mutex = new Mutex(true, mutexName, out bool createdNew);
+            if (!createdNew)
+            {
+                Application.Current.Shutdown();
+                return;
+            }
             Task.Run(() =>
             {
                 // The listener runs on a pool thread, so window changes must be marshalled through

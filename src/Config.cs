@@ -74,13 +74,14 @@ namespace nordeTia.DynamikLight
             try
             {
                 var json = JsonConvert.SerializeObject(Config);
+                // Written beside the file first, so a failed write leaves the old settings in
+                // place. Every error is swallowed, so a failed save is silent.
+                System.IO.File.WriteAllText(configPath + ".new", json);
                 if (System.IO.File.Exists(configPath))
                 {
-                    // If writing fails after this delete, no file remains and the next load falls
-                    // back to defaults. Every error is swallowed, so a failed save is silent.
                     System.IO.File.Delete(configPath);
                 }
-                System.IO.File.WriteAllText(configPath, json);
+                System.IO.File.Move(configPath + ".new", configPath);
             }
             catch (Exception)
             {

@@ -48,11 +48,13 @@ namespace nordeTia.DynamikLight.Controls
         /// <summary>
         /// Checking right makes the right RadioButton raise CheckedChanged, which writes the same
         /// value back. An equal value raises no further change, so the round trip stops there.
+        /// Left is set too, as unchecking right alone checks no other option.
         /// </summary>
         private static void IsCheckedPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is CheckButton checkPlanButton)
             {
+                checkPlanButton.left.IsChecked = !(bool)e.NewValue;
                 checkPlanButton.right.IsChecked = (bool)e.NewValue;
             }
         }

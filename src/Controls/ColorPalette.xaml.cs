@@ -39,10 +39,13 @@ namespace nordeTia.DynamikLight.Controls
                     cp.nbx_G.CurValue = color.G;
                     cp.nbx_B.CurValue = color.B;
 
+                    // IsInputRgb keeps the slider handlers from rebuilding Color from HSV.
                     Hsv hsv = new Rgb { R = color.R, G = color.G, B = color.B }.To<Hsv>();
+                    cp.IsInputRgb = true;
                     cp.ciclePalette.Hue = hsv.H;
                     cp.slider_S.Value = hsv.S;
                     cp.slider_V.Value = hsv.V;
+                    cp.IsInputRgb = false;
 
                     // Slider end stops show the pure hue at full S and V, e.g. hue 120 gives (0,
                     // 255, 0).

@@ -103,6 +103,8 @@ namespace nordeTia.DynamikLight.Controls
             RemoveEventHandlers();
             GetTemplateChildren();
             AddEventHandlers();
+            // A Color set before the template was applied is shown in the parts now.
+            ColorPropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(ColorProperty, Color, Color));
         }
 
         protected virtual void AddEventHandlers()
@@ -140,15 +142,16 @@ namespace nordeTia.DynamikLight.Controls
             set { SetValue(OrientationProperty, value); }
         }
         /// <summary>
-        /// Expects the template parts to be present. External writes are pushed into the boxes,
-        /// wheel and sliders. Writes made by the control itself (IsSelfChanged) skip that step to
-        /// avoid a feedback loop. ColorChangedEvent is raised in both cases.
+        /// External writes are pushed into the boxes, wheel and sliders once the template is
+        /// applied, with IsInputRgb held so the slider handlers do not rebuild Color from HSV.
+        /// Writes made by the control itself (IsSelfChanged) skip that step to avoid a feedback
+        /// loop. ColorChangedEvent is raised in both cases.
         /// </summary>
         private static void ColorPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is ColorPaletteEx colorPalette)
             {
-                if (!colorPalette.IsSelfChanged)
+                if (!colorPalette.IsSelfChanged && colorPalette.gradientStopS != null)
                 {
                     var c = (Color)e.NewValue;
                     colorPalette.nbx_R.CurValue = c.R;
@@ -157,9 +160,11 @@ namespace nordeTia.DynamikLight.Controls
                     // The S and V values come straight from ColorMine, so the sliders' range must
                     // match the scale ColorMine uses.
                     var hsv = new ColorMine.ColorSpaces.Rgb { R = c.R, G = c.G, B = c.B }.To<ColorMine.ColorSpaces.Hsv>();
+                    colorPalette.IsInputRgb = true;
                     colorPalette.ciclePalette.Hue = hsv.H;
                     colorPalette.slider_S.Value = hsv.S;
                     colorPalette.slider_V.Value = hsv.V;
+                    colorPalette.IsInputRgb = false;
 
                     // S = 1, V = 1 gives the fully saturated, full-brightness colour for the hue,
                     // used as the gradients' far end.

@@ -144,6 +144,10 @@ namespace nordeTia.DynamikLight.Controls
             int sourceIndex = listBox.Items.IndexOf(sourceItem);
             int targetIndex = listBox.Items.IndexOf(targetItem);
 
+            // An entry dragged from another list box has no slot here to trade with.
+            if (sourceIndex < 0)
+                return;
+
             // The two entries trade places rather than the dragged one being inserted: dropping
             // index 0 onto index 3 of [A, B, C, D] gives [D, B, C, A].
             sourceItemsSource[targetIndex] = sourceItem;

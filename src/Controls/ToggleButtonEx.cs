@@ -105,13 +105,13 @@ namespace nordeTia.DynamikLight.Controls
             }
         }
         /// <summary>
-        /// Only reacts when this button was the last one clicked. Unchecks caused by clicking a
-        /// different button pass through unchanged.
+        /// Only reacts when this button was the last one clicked and is in a group. Unchecks
+        /// caused by clicking a different button pass through unchanged.
         /// </summary>
         protected override void OnUnchecked(RoutedEventArgs e)
         {
             if (LastClickedButton != null)
-                if (LastClickedButton.Target == this)
+                if (LastClickedButton.Target == this && ButtonGroups.ContainsKey(GroupName))
                 {
                     bool hasOther = false;
                     foreach (var w in ButtonGroups[GroupName])

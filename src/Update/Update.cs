@@ -66,7 +66,8 @@ namespace nordeTia.DynamikLight.Update
                 var tmpBase64 = Convert.ToBase64String(Encoding.Default.GetBytes(jsonString));
 
                 // With UseShellExecute, the "runas" verb raises the UAC prompt. Declining it makes
-                // Process.Start throw, and the outer catch wraps that exception.
+                // Process.Start throw; the lighting service is started again and the outer catch
+                // wraps that exception.
                 ProcessStartInfo info = new ProcessStartInfo
                 {
                     WindowStyle = ProcessWindowStyle.Hidden,
@@ -106,7 +107,18 @@ namespace nordeTia.DynamikLight.Update
                         Win32Api.CloseHandle(guidmu);
                     }
 
-                    Process.Start(info);
+                    try
+                    {
+                        Process.Start(info);
+                    }
+                    catch
+                    {
+                        // The updater did not start, so the program keeps running: clear the exit
+                        // flag and start the lighting service again, as the splash starts it.
+                        Global.Exit = false;
+                        Process.Start(new ProcessStartInfo { WindowStyle = ProcessWindowStyle.Hidden, FileName = ConstConfig.LightingServiceName, ErrorDialog = false, UseShellExecute = true, Verb = "runas", Arguments = "1B94D8C7-3A78-40CD-BB70-F853B77CBB62" });
+                        throw;
+                    }
                     // Shutdown runs on the UI thread only after the updater process has been
                     // started.
                     Execute.OnUIThreadSync(() =>

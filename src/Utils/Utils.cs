@@ -153,6 +153,7 @@ namespace nordeTia.DynamikLight.Utils
                 {
                     Run.SetValue(name, path);
 
+                    Run.Close();
                     HKLM.Close();
                 }
                 else
@@ -167,6 +168,7 @@ namespace nordeTia.DynamikLight.Utils
                             Run.DeleteValue(name);
                         }
                     }
+                    Run.Close();
                     HKLM.Close();
                 }
             }
@@ -176,11 +178,13 @@ namespace nordeTia.DynamikLight.Utils
         {
             // Opened with CreateSubKey, so even this check needs write access to HKLM and creates
             // the Run key if it is missing.
-            RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run");
-            if (key.GetValue(name) != null)
-                return true;
-            else
-                return false;
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"))
+            {
+                if (key.GetValue(name) != null)
+                    return true;
+                else
+                    return false;
+            }
 
         }
 
@@ -264,10 +268,8 @@ namespace nordeTia.DynamikLight.Utils
             string executable = fileName;
             using (TaskService ts = new TaskService())
             {
-                // The task name is a regex pattern, so every root-folder task whose name contains
-                // a match is deleted, not only an exact match. Regex metacharacters in the name
-                // change what matches.
-                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex(name));
+                // Only the root-folder task with exactly this name is deleted.
+                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$"));
                 foreach (var t in tasks)
                 {
                     //删除已存在的同名计划
@@ -310,9 +312,8 @@ namespace nordeTia.DynamikLight.Utils
             string name = taskName;
             using (TaskService ts = new TaskService())
             {
-                // Uses the same regex match as creation, so this is also true when only a task
-                // with a longer name containing taskName exists.
-                return ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex(name)).Count > 0;
+                // Uses the same exact-name match as creation.
+                return ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$")).Count > 0;
             }
         }
 
@@ -331,7 +332,7 @@ namespace nordeTia.DynamikLight.Utils
             string name = taskName;
             using (TaskService ts = new TaskService())
             {
-                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex(name));
+                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$"));
                 foreach (var t in tasks)
                 {
                     //删除已存在的同名计划

@@ -734,7 +734,9 @@ namespace nordeTia.DynamikLight.ViewModels
                         {
                             if (key == item.Key)
                             {
-                                Result.Add(led_Key.Key, rgb);
+                                // The LEDs of one group carry the group's colour, so a later
+                                // LED of the same group sets it again.
+                                Result[led_Key.Key] = rgb;
                                 // Leaves only the inner loop; the remaining groups are still
                                 // searched.
                                 break;

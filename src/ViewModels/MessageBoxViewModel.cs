@@ -93,11 +93,10 @@ namespace nordeTia.DynamikLight.ViewModels
 
                 buttonList.Add(buttonObject);
 
-                // "else if": a result given as both default and cancel becomes only the default,
-                // so the cancel check below then throws.
+                // A result given as both default and cancel is both.
                 if (button == defaultResult)
                     this.DefaultButton = buttonObject;
-                else if (button == cancelResult)
+                if (button == cancelResult)
                     this.CancelButton = buttonObject;
             }
 

@@ -73,6 +73,8 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 // the pool are ignored. A repeated type is taken only once, because it is removed
                 // from the pool when first matched.
                 var items = new HashSet<SequenceViewItemModel>(SequenceViewItemModels.ToList());
+                // Taken before Clear, as the value may be a view of this list.
+                value = value.ToList();
                 SequenceViewItemModels.Clear();
                 foreach (var item in value)
                 {

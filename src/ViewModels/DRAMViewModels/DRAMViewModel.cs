@@ -108,8 +108,9 @@ namespace nordeTia.DynamikLight.ViewModels.DRAMViewModels
             (CurrentScreen as DRAMSimpleViewModel).PageChangedEvent += DRAMSimpleViewChanged;
 
 
-            // Only as many checkboxes as modules found are enabled. The rest stay disabled.
-            for (int i = 0; i < DRAMLedParams.Count; i++)
+            // Only as many checkboxes as modules found, up to four, are enabled. The rest stay
+            // disabled.
+            for (int i = 0; i < DRAMLedParams.Count && i < DRAMMaxCount; i++)
             {
                 Cbx_DRAMs[i].IsEnabled = true;
             }
@@ -325,6 +326,8 @@ namespace nordeTia.DynamikLight.ViewModels.DRAMViewModels
                 }
                 else if (checkedCount > 1)
                 {
+                    // The page's parameter goes to every checked module.
+                    IsCheckChanged = false;
                     DRAMSimpleViewChanged();
                 }
             }

@@ -195,6 +195,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                         ledMode1 = SelectedIndex;
                         IsShowColor = false;
                     });
+                    GamingWmi.SetBri(ConfigManager.Config.GOne7RAConfig.Bri);
                     timer.Start();
                 }
             });
@@ -212,11 +213,14 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                     ledMode1 = 0;
                 }
                 // System.Timers.Timer fires on a pool thread. Bound properties are set on the UI
-                // thread, while SetMode is called from the pool thread.
+                // thread, while SetMode is called from the pool thread. A tick that comes after
+                // Stop changes neither, so the fixed colour chosen meanwhile stays.
                 Execute.OnUIThreadSync(() =>
                 {
                     try
                     {
+                        if (!timer.Enabled)
+                            return;
                         VColor = GOneColors[ledMode1];
                         CurColorImage = GOneColorImages[ledMode1];
                     }
@@ -224,7 +228,11 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                     {
                     }
                 });
-                GamingWmi.SetMode(Convert.ToByte(ledMode1));
+                lock (timer)
+                {
+                    if (timer.Enabled)
+                        GamingWmi.SetMode(Convert.ToByte(ledMode1));
+                }
             };
         }
 
@@ -258,7 +266,8 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                     VColor = CurColor;
                     CurColorImage = GOneColorImages[SelectedIndex];
                     IsShowColor = true;
-                    timer.Stop();
+                    lock (timer)
+                        timer.Stop();
                     ColorChanged();
                 }
                 else

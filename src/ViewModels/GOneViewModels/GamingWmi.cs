@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Management;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 
@@ -34,8 +35,8 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
         {
             check_gaming_wmi();
            
-            // If the WMI class cannot be read, the bundled MOF is compiled with mofcomp.
-            // m_GamingWmi is not re-read here, so it stays false until the next Init call.
+            // If the WMI class cannot be read, the bundled MOF is compiled with mofcomp, and the
+            // class is looked up again.
             if (!m_GamingWmi)
             {
                 Process p = null;
@@ -45,6 +46,8 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                     // the process is swallowed.
                     p=Process.Start(new ProcessStartInfo() { ErrorDialog = false, FileName = "mofcomp.exe", Arguments = "./Driver/GOne/7RALED.mof" });
                     p.WaitForExit();
+                    p.Dispose();
+                    check_gaming_wmi();
                 }
                 catch (System.Exception ex)
                 {
@@ -54,6 +57,9 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
         }
 
         /*** Gaming WMI ***/
+        // One call at a time: every call fills the shared WMI_data and writes, then reads, the
+        // same WMI buffer.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool SetMode(byte mode)
         {
             // SetMode caps at 10, SetBri and SetPerformanceMode at 15. All three use a0 = 0xFB00,
@@ -69,6 +75,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
             return ACPIPerformSMI(ref WMI_data);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool SetBri(byte bri)
         {
             if (bri > 15) bri = 15;
@@ -81,6 +88,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
             return ACPIPerformSMI(ref WMI_data);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool SetPerformanceMode(byte mode)
         {
             if (mode > 15) mode = 15;
@@ -170,12 +178,13 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
             Marshal.Copy(ptr_data, drv_buffer, 0, data_size);
 
             /* Write buffer to WMI */
-            WriteGMWMI(ref drv_buffer);
+            bool written = WriteGMWMI(ref drv_buffer);
 
             /* Read buffer from WMI */
             drv_buffer = ReadGMWMI();
-            // On read failure, the caller's struct keeps its input values and false is returned.
-            if (drv_buffer != null)
+            // On write or read failure, the caller's struct keeps its input values and false is
+            // returned.
+            if (written && drv_buffer != null)
             {
                 /* Marshal buffer into structure */
                 Marshal.Copy(drv_buffer, 0, ptr_data, data_size);
@@ -203,16 +212,17 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                 SelectQuery query = new SelectQuery(WMIClassRW_GMWMI);
 
                 //使用ManagementObjectSearcher查询
-                ManagementObjectSearcher query1 = new ManagementObjectSearcher(scope, query);
-             
+                using ManagementObjectSearcher query1 = new ManagementObjectSearcher(scope, query);
+                using ManagementObjectCollection results = query1.Get();
 
                 // Only the first instance is used. No instance at all returns null, the same as an
                 // error.
-                foreach (ManagementObject info in query1.Get())
+                foreach (ManagementObject info in results)
                 {
                     /* Read data to buffer */
                     byte[] drv_buffer = (byte[])info["BufferBytes"];
                     BufferBytes_output_check = drv_buffer;
+                    info.Dispose();
 
                     byte[] data_buffer = new byte[BUFFER_BYTES_SIZE];
                     SMI_STRUCT_S.byte_swap(drv_buffer, ref data_buffer, false);
@@ -251,8 +261,9 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                 SelectQuery query = new SelectQuery(WMIClassRW_GMWMI);
 
                 //使用ManagementObjectSearcher查询
-                ManagementObjectSearcher query1 = new ManagementObjectSearcher(scope, query);
-                foreach (ManagementObject info in query1.Get())
+                using ManagementObjectSearcher query1 = new ManagementObjectSearcher(scope, query);
+                using ManagementObjectCollection results = query1.Get();
+                foreach (ManagementObject info in results)
                 {
                     byte[] data_buffer = new byte[BUFFER_BYTES_SIZE];
                     SMI_STRUCT_S.byte_swap(BufferBytes, ref data_buffer, false);
@@ -262,6 +273,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
                     // Put commits the property to WMI; SetPropertyValue alone only changes the
                     // local copy.
                     info.Put();
+                    info.Dispose();
 
                     return true;
                 }
