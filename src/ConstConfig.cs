@@ -22,6 +22,11 @@ namespace nordeTia.DynamikLight
         public const string LightingServiceMutexName = "443DD086-2BB2-4259-AE83-41DB9F7E62FB";
 
         /// <summary>
+        /// The argument the lighting service is started with
+        /// </summary>
+        public const string LightingServiceLaunchKey = "1B94D8C7-3A78-40CD-BB70-F853B77CBB62";
+
+        /// <summary>
         /// AppName
         /// </summary>
         public const string AppName = "nordeTia.DynamikLight.exe";

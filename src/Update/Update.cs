@@ -116,7 +116,7 @@ namespace nordeTia.DynamikLight.Update
                         // The updater did not start, so the program keeps running: clear the exit
                         // flag and start the lighting service again, as the splash starts it.
                         Global.Exit = false;
-                        Process.Start(new ProcessStartInfo { WindowStyle = ProcessWindowStyle.Hidden, FileName = ConstConfig.LightingServiceName, ErrorDialog = false, UseShellExecute = true, Verb = "runas", Arguments = "1B94D8C7-3A78-40CD-BB70-F853B77CBB62" });
+                        Process.Start(new ProcessStartInfo { WindowStyle = ProcessWindowStyle.Hidden, FileName = ConstConfig.LightingServiceName, ErrorDialog = false, UseShellExecute = true, Verb = "runas", Arguments = ConstConfig.LightingServiceLaunchKey });
                         throw;
                     }
                     // Shutdown runs on the UI thread only after the updater process has been

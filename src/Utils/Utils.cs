@@ -243,6 +243,14 @@ namespace nordeTia.DynamikLight.Utils
         }
 
         /// <summary>
+        /// Matches the root-folder task with exactly this name, not every task containing it.
+        /// </summary>
+        private static System.Text.RegularExpressions.Regex ExactTaskName(string name)
+        {
+            return new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$");
+        }
+
+        /// <summary>
         /// 创建任务计划开机启动
         /// </summary>
         /// <param name="taskName">计划名</param>
@@ -268,8 +276,7 @@ namespace nordeTia.DynamikLight.Utils
             string executable = fileName;
             using (TaskService ts = new TaskService())
             {
-                // Only the root-folder task with exactly this name is deleted.
-                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$"));
+                var tasks = ts.RootFolder.GetTasks(ExactTaskName(name));
                 foreach (var t in tasks)
                 {
                     //删除已存在的同名计划
@@ -312,8 +319,7 @@ namespace nordeTia.DynamikLight.Utils
             string name = taskName;
             using (TaskService ts = new TaskService())
             {
-                // Uses the same exact-name match as creation.
-                return ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$")).Count > 0;
+                return ts.RootFolder.GetTasks(ExactTaskName(name)).Count > 0;
             }
         }
 
@@ -332,7 +338,7 @@ namespace nordeTia.DynamikLight.Utils
             string name = taskName;
             using (TaskService ts = new TaskService())
             {
-                var tasks = ts.RootFolder.GetTasks(new System.Text.RegularExpressions.Regex("^" + System.Text.RegularExpressions.Regex.Escape(name) + "$"));
+                var tasks = ts.RootFolder.GetTasks(ExactTaskName(name));
                 foreach (var t in tasks)
                 {
                     //删除已存在的同名计划

@@ -93,7 +93,7 @@ namespace nordeTia.DynamikLight.ViewModels
                         ErrorDialog = false,
                         UseShellExecute = true,
                         Verb = "runas",
-                        Arguments = "1B94D8C7-3A78-40CD-BB70-F853B77CBB62"
+                        Arguments = ConstConfig.LightingServiceLaunchKey
                     };
                     // The runas verb asks for elevation. If the user declines, a Win32Exception is
                     // thrown and handled by the first catch.
