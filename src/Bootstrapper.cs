@@ -15,7 +15,7 @@ namespace nordeTia.DynamikLight
         protected override void ConfigureIoC(IStyletIoCBuilder builder)
         {
             base.ConfigureIoC(builder);
-            builder.Bind<IViewManager>().To<_ViewManager>();
+            builder.Bind<IViewManager>().To<ViewManager>();
             // StyletIoC generates the factory implementation from the interface itself.
             builder.Bind<IDeviceInfoViewModelFactory>().ToAbstractFactory();
             builder.Bind<ISettingViewModelFactory>().ToAbstractFactory();
