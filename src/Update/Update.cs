@@ -99,7 +99,7 @@ namespace nordeTia.DynamikLight.Update
                     // If the named mutex exists, this waits without a timeout (uint.MaxValue is
                     // INFINITE) until its holder lets go, then releases and closes it. If the
                     // mutex is absent, the update continues at once.
-                    var guidmu = Win32Api.OpenMutexW(Win32Api.MUTEX_ALL_ACCESS, false, "443DD086-2BB2-4259-AE83-41DB9F7E62FB");
+                    var guidmu = Win32Api.OpenMutexW(Win32Api.MUTEX_ALL_ACCESS, false, ConstConfig.LightingServiceMutexName);
                     if (guidmu != IntPtr.Zero)
                     {
                         Win32Api.WaitForSingleObject(guidmu, uint.MaxValue);

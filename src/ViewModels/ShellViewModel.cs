@@ -80,7 +80,7 @@ namespace nordeTia.DynamikLight.ViewModels
             }
         }
 
-        public string AppVersion => "1.0.5.2";
+        public string AppVersion => ConstConfig.AppVersion;
 
         public bool IsShowNotify
         {

@@ -51,7 +51,7 @@ namespace nordeTia.DynamikLight.ViewModels
 
                 bool isOpenServiceProcess = false;
 
-                IntPtr hMutex = Win32Api.OpenMutexW(Constant.MUTEX_ALL_ACCESS, false, "443DD086-2BB2-4259-AE83-41DB9F7E62FB");
+                IntPtr hMutex = Win32Api.OpenMutexW(Constant.MUTEX_ALL_ACCESS, false, ConstConfig.LightingServiceMutexName);
                 // If the mutex can be opened, the service is treated as already running.
                 if (hMutex != IntPtr.Zero)
                 {

@@ -168,7 +168,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
           
             // A size other than 32 is only logged. A larger size would make the Copy below overrun
             // the 32-byte buffer.
-            if (data_size != 32)
+            if (data_size != BUFFER_BYTES_SIZE)
             {
                
                 Console.WriteLine("size error");
