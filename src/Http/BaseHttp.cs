@@ -54,8 +54,6 @@ namespace nordeTia.DynamikLight.Http
                 // passes through unchanged.
                 response.EnsureSuccessStatusCode();
 
-                var body = response.Content.ReadAsStringAsync().Result;
-
                 return JsonConvert.DeserializeObject<T>(response.Content.ReadAsStringAsync().Result);
             }
             catch (AggregateException e)

@@ -196,9 +196,7 @@ namespace nordeTia.DynamikLight.Utils
         {
             string jsonStr = JsonConvert.SerializeObject(obj);
 
-            var b = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(jsonStr));
-
-            return b;
+            return System.Convert.ToBase64String(Encoding.UTF8.GetBytes(jsonStr));
         }
 
         /// <summary>
