@@ -177,7 +177,7 @@ namespace nordeTia.DynamikLight.ViewModels.GOneViewModels
 
         private void SaveConfig()
         {
-            ConfigManager.Config.GOne7RAConfig.PerformanceMode = Convert.ToByte(CurMode);
+            ConfigManager.Config.GOne7RAConfig.PerformanceMode = CurMode;
             ConfigManager.SaveConfig();
         }
     }
