@@ -145,8 +145,8 @@ namespace nordeTia.DynamikLight.ViewModels
                 //获取当前设备信息
                 DeviceInfos.Clear();
                 Models.Result.LightingService.LightingDevicesResult deviceInfoResult = LightingServiceApi.GetDeviceInfo();
-                // A non-zero code leaves the list empty and shows no message.
-                if (deviceInfoResult.Code != 0)
+                // Any code but Success leaves the list empty and shows no message.
+                if (deviceInfoResult.Code != ErrorCode.Success)
                 {
                     return;
                 }

@@ -21,9 +21,9 @@ namespace nordeTia.DynamikLight.ViewModels
 
             try
             {
-                // Effect7 is added only when RazerStatus reports code 0. Any exception from the
+                // Effect7 is added only when RazerStatus reports Success. Any exception from the
                 // query leaves it out.
-                if ((int)LightingServiceApi.RazerStatus().Code == 0)
+                if (LightingServiceApi.RazerStatus().Code == ErrorCode.Success)
                 {
                     this.LightingEffects.Add(LightingEffect.Effect7);
                 }

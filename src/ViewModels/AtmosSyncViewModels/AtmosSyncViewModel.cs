@@ -499,11 +499,9 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 //设备类型
                 if (IsEnableGCard)
                 {
-                    // The masks 0x01, 0x02 and 0x10 must stay equal to the LightingDeviceType
-                    // flags that the getter ORs into ConnectedDevices. A device type the service
-                    // did not report at startup is always set to disconnected, whatever the preset
-                    // holds.
-                    IsConnectGCard = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x01);
+                    // A device type the service did not report at startup is always set to
+                    // disconnected, whatever the preset holds.
+                    IsConnectGCard = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.GraphicsCard);
                 }
                 else
                 {
@@ -512,7 +510,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
                 if (IsEnableMBoard)
                 {
-                    IsConnectMBoard = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x02);
+                    IsConnectMBoard = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.MotherBoard);
                 }
                 else
                 {
@@ -521,7 +519,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
                 if (IsEnableDRAM)
                 {
-                    IsConnectDRAM = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x10);
+                    IsConnectDRAM = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.DRAM);
                 }
                 else
                 {

@@ -136,12 +136,12 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
             LightingEffects.Add(LightingEffect.Effect8);
             LightingEffects.Add(LightingEffect.Sleep);
 
-            // Effect7 is offered only when RazerStatus returns code 0. Any exception leaves it
+            // Effect7 is offered only when RazerStatus returns Success. Any exception leaves it
             // out.
             try
             {
                 var code = LightingServiceApi.RazerStatus().Code;
-                if (code == 0)
+                if (code == ErrorCode.Success)
                 {
                     LightingEffects.Add(LightingEffect.Effect7);
                 }
