@@ -111,7 +111,7 @@ namespace nordeTia.DynamikLight.ViewModels
             LightingEffects.Add(LightingEffect.Effect4);
             LightingEffects.Add(LightingEffect.Effect5);
             LightingEffects.Add(LightingEffect.Effect6);
-            // Effect7 is offered only when the service reports Correct. Any exception is swallowed
+            // Effect7 is offered only when the service reports Success. Any exception is swallowed
             // so the page still builds with the six basic effects.
             try
             {

@@ -96,7 +96,7 @@ namespace nordeTia.DynamikLight.ViewModels
             LightingEffects.Add(LightingEffect.Effect4);
             LightingEffects.Add(LightingEffect.Effect5);
             LightingEffects.Add(LightingEffect.Effect6);
-            // Effect7 is added only when the service status is Correct. An exception here is
+            // Effect7 is added only when the service status is Success. An exception here is
             // swallowed, so only the six basic effects remain and construction continues.
             try
             {

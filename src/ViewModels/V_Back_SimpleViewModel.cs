@@ -69,7 +69,7 @@ namespace nordeTia.DynamikLight.ViewModels
             LightingEffects.Add(LightingEffect.Effect4);
             LightingEffects.Add(LightingEffect.Effect5);
             LightingEffects.Add(LightingEffect.Effect6);
-            // Effect7 appears only when the service status is Correct. A thrown exception is
+            // Effect7 appears only when the service status is Success. A thrown exception is
             // swallowed, so the page keeps the six basic effects.
             try
             {

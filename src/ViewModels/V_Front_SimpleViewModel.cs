@@ -83,7 +83,7 @@ namespace nordeTia.DynamikLight.ViewModels
             LightingEffects.Add(LightingEffect.Effect4);
             LightingEffects.Add(LightingEffect.Effect5);
             LightingEffects.Add(LightingEffect.Effect6);
-            // Effect7 is added only when the service reports Correct. Exceptions are swallowed,
+            // Effect7 is added only when the service reports Success. Exceptions are swallowed,
             // leaving the six basic effects available.
             try
             {
