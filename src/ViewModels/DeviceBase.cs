@@ -292,8 +292,7 @@ namespace nordeTia.DynamikLight.ViewModels
                 {
                     // A null result from CreateConfig adds nothing and goes back to the previous
                     // selection, but still saves.
-                    Device_BaseConfig newDevice_BaseConfig = null;
-                    newDevice_BaseConfig = CreateConfig(args.Text);
+                    Device_BaseConfig newDevice_BaseConfig = CreateConfig(args.Text);
 
                     if (newDevice_BaseConfig != null)
                     {
@@ -383,7 +382,7 @@ namespace nordeTia.DynamikLight.ViewModels
             // at once, but adding or removing only does so through SaveConfig.
             Configs = new BindableCollection<Device_BaseConfig>(inputConfigs[LightingDeviceInfo].Configs.Select(x => (Device_BaseConfig)x));
             int selectedIndex = inputConfigs[LightingDeviceInfo].SelectedIndex;
-            SelectedConfig = (Device_BaseConfig)inputConfigs[LightingDeviceInfo].Configs[selectedIndex];
+            SelectedConfig = inputConfigs[LightingDeviceInfo].Configs[selectedIndex];
             CanDeleteConfig = Configs != null && Configs.Count > 1;
         }
 
@@ -440,7 +439,7 @@ namespace nordeTia.DynamikLight.ViewModels
             // The stored index is used as it is; unlike the dictionary overload it is not reset,
             // so it must be between 0 and Count - 1.
             int selectedIndex = configs[LightingDeviceInfo].SelectedIndex;
-            SelectedConfig = (Device_BaseConfig)configs[LightingDeviceInfo].Configs[selectedIndex];
+            SelectedConfig = configs[LightingDeviceInfo].Configs[selectedIndex];
             CanDeleteConfig = Configs != null && Configs.Count > 1;
             // Only this overload calls CurrentConfigChanged after loading.
             CurrentConfigChanged();

@@ -974,11 +974,10 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
         {
             try
             {
-                AtmosSyncLightingParam atmosSyncLightingParam = Real_AtmosSyncLightingParam;
                 ExcuteParamAtmosSync excuteParamAtmosSync = new ExcuteParamAtmosSync
                 {
                     Method = DeviceMethod.AtmosSync_SetParam,
-                    Param = Utils.Utils.LightingParamToJsonToBase64String(atmosSyncLightingParam),
+                    Param = Utils.Utils.LightingParamToJsonToBase64String(Real_AtmosSyncLightingParam),
                 };
                 // The bar LED count is written to the mainboard before the parameters are sent,
                 // and only while a mainboard is connected.
@@ -1278,12 +1277,10 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
         protected Device_BaseConfig CreateConfig(string name)
         {
-            AtmosSync_Config atmosSync_Config = new AtmosSync_Config()
+            return new AtmosSync_Config()
             {
                 Name = name
             };
-
-            return atmosSync_Config;
         }
         private int editMode = 0;
 
@@ -1348,8 +1345,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 }
                 else if (editMode == 1)
                 {
-                    Device_BaseConfig device_BaseConfig = null;
-                    device_BaseConfig = CreateConfig(args.Text);
+                    Device_BaseConfig device_BaseConfig = CreateConfig(args.Text);
                     if (device_BaseConfig != null)
                     {
                         if (Configs == null)

@@ -60,7 +60,7 @@ namespace nordeTia.DynamikLight.ViewModels.MBoardViewModels
             {
                 // The service result is not checked, and the config is written even when the call
                 // throws.
-                var result = LightingServiceApi.Excute(excuteParam);
+                LightingServiceApi.Excute(excuteParam);
 
             }
             catch (System.Exception e)
