@@ -95,11 +95,11 @@ namespace nordeTia.DynamikLight.ViewModels
             //判断当前设备是否支持迪音律动,如果支持则叠加在律动设备连接列表
             if (ConfigManager.Config.AtmosSyncConfig.Configs.Count > 0 && ConfigManager.Config.AtmosSyncConfig.SelectedIndex < ConfigManager.Config.AtmosSyncConfig.Configs.Count)
             {
-                AtmosSync_Config AtmosSync_Config = ConfigManager.Config.AtmosSyncConfig.Configs[ConfigManager.Config.AtmosSyncConfig.SelectedIndex];
+                AtmosSync_Config atmosSync_Config = ConfigManager.Config.AtmosSyncConfig.Configs[ConfigManager.Config.AtmosSyncConfig.SelectedIndex];
                 // The prompt is shown only when audio sync is enabled and this device's type bit is
                 // set in ConnectedDevices; ConnectedDevices is masked with DeviceType as a bit
                 // field.
-                if (AtmosSync_Config.LightingParam.EnableAtmosSync && Convert.ToBoolean(AtmosSync_Config.LightingParam.ConnectedDevices & CurDevice.LightingDeviceInfo.DeviceType))
+                if (atmosSync_Config.LightingParam.EnableAtmosSync && Convert.ToBoolean(atmosSync_Config.LightingParam.ConnectedDevices & CurDevice.LightingDeviceInfo.DeviceType))
                 {
                     if (WindowManagerEx.ShowMessageBoxEx(windowManager,Language.DeviceInfo_MS0005, "", MessageBoxButton.YesNo, MessageBoxImage.None, MessageBoxResult.None, MessageBoxResult.None, Utils.Utils.MessageBoxButtonLabels, null, null) == MessageBoxResult.Yes)
                     {

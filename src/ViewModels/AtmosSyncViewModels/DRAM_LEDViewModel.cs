@@ -197,31 +197,31 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
         }
 
         /// <summary>
-        /// Follows the selection only when exactly one box is checked; a is the first checked slot
-        /// and b is the count. With slots 0 and 2 checked, b = 2 and nothing changes; with only
-        /// slot 2 checked, layout 2 becomes current.
+        /// Follows the selection only when exactly one box is checked. With slots 0 and 2 checked,
+        /// checkedCount is 2 and nothing changes; with only slot 2 checked, layout 2 becomes
+        /// current.
         /// </summary>
         public void Cbk_DRAMChecked()
         {
-            int a = -1;
-            int b = 0;
+            int checkedIndex = -1;
+            int checkedCount = 0;
             for (int i = 0; i < DRAMMaxCount; i++)
             {
                 if (Cbx_DRAMs[i].IsChecked)
                 {
-                    b++;
-                    if (a < 0)
+                    checkedCount++;
+                    if (checkedIndex < 0)
                     {
-                        a = i;
+                        checkedIndex = i;
                     }
                 }
             }
 
-            // The a < Count test stops a checked slot that has no layout from indexing past the
-            // list.
-            if (b == 1 && a != DRAM_LED_LayoutViewModels.IndexOf(CurrentScreen) && a < DRAM_LED_LayoutViewModels.Count)
+            // The checkedIndex < Count test stops a checked slot that has no layout from indexing
+            // past the list.
+            if (checkedCount == 1 && checkedIndex != DRAM_LED_LayoutViewModels.IndexOf(CurrentScreen) && checkedIndex < DRAM_LED_LayoutViewModels.Count)
             {
-                CurrentScreen = DRAM_LED_LayoutViewModels[a];
+                CurrentScreen = DRAM_LED_LayoutViewModels[checkedIndex];
             }
         }
         #endregion

@@ -59,14 +59,14 @@ namespace nordeTia.DynamikLight.ViewModels.GCardOldViewModels
         /// </summary>
         public override void Save()
         {
-            var E = new ExcuteParam() { Id = LightingDeviceInfo.Id };
-            E.Method = DeviceMethod.GCardSimple1_SetNormalEffect;
-            var LightingParam = new LightingParam();
-            LightingParam.Param = Simple1LedViewModel.MapRealLed_BaseLightingParam;
-            E.Param = LightingParam.LightingParamToJsonToBase64String();
+            var excuteParam = new ExcuteParam() { Id = LightingDeviceInfo.Id };
+            excuteParam.Method = DeviceMethod.GCardSimple1_SetNormalEffect;
+            var lightingParam = new LightingParam();
+            lightingParam.Param = Simple1LedViewModel.MapRealLed_BaseLightingParam;
+            excuteParam.Param = lightingParam.LightingParamToJsonToBase64String();
             try
             {
-                LightingServiceApi.Excute(E);
+                LightingServiceApi.Excute(excuteParam);
             }
             catch (System.Exception e)
             {

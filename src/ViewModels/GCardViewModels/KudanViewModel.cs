@@ -171,12 +171,12 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         /// </summary>
         public override void CurrentConfigChanged()
         {
-            var xp_Config = SelectedConfig as Kudan_Config;
-            if (xp_Config != null)
+            var kudan_Config = SelectedConfig as Kudan_Config;
+            if (kudan_Config != null)
             {
-                xp_Config.Normal = xp_Config.Normal ?? new LightingParam2();
-                Kudan_Front_SimpleViewModel.BaseLightingParam = xp_Config?.Normal?.Param1;
-                Kudan_Back_SimpleViewModel.BaseLightingParam = xp_Config?.Normal?.Param2;
+                kudan_Config.Normal = kudan_Config.Normal ?? new LightingParam2();
+                Kudan_Front_SimpleViewModel.BaseLightingParam = kudan_Config?.Normal?.Param1;
+                Kudan_Back_SimpleViewModel.BaseLightingParam = kudan_Config?.Normal?.Param2;
 
                 // Called directly so the switch visibility follows the loaded config and not the
                 // previous front effect.

@@ -43,9 +43,9 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         /// </summary>
         protected override void SaveConfig()
         {
-            var h_Config = SelectedConfig as RNG_Config;
-            h_Config.Normal = h_Config.Normal ?? new LightingParam();
-            h_Config.Normal.Param = RNGSimpleViewModel.BaseLightingParam;
+            var rng_Config = SelectedConfig as RNG_Config;
+            rng_Config.Normal = rng_Config.Normal ?? new LightingParam();
+            rng_Config.Normal.Param = RNGSimpleViewModel.BaseLightingParam;
 
             SaveConfig("RNG_Configs");
         }
@@ -85,11 +85,11 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         /// </summary>
         public override void CurrentConfigChanged()
         {
-            var h_Config = SelectedConfig as RNG_Config;
-            if (h_Config != null)
+            var rng_Config = SelectedConfig as RNG_Config;
+            if (rng_Config != null)
             {
-                h_Config.Normal = h_Config.Normal ?? new LightingParam();
-                RNGSimpleViewModel.BaseLightingParam = h_Config.Normal.Param;
+                rng_Config.Normal = rng_Config.Normal ?? new LightingParam();
+                RNGSimpleViewModel.BaseLightingParam = rng_Config.Normal.Param;
                 Save();
             }
         }

@@ -129,24 +129,24 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
         {
             // Each page maps its on-screen LEDs to hardware LEDs through its LedKeyMap before the
             // parameter is encoded.
-            var E = new ExcuteParam() { Id = LightingDeviceInfo.Id };
+            var excuteParam = new ExcuteParam() { Id = LightingDeviceInfo.Id };
             if (isBack)
             {
-                E.Method = DeviceMethod.V_SetBack_NormalEffect;
-                var LightingParam = new LightingParam();
-                LightingParam.Param = V_Back_SimpleViewModel.MapRealLed_BaseLightingParam;
-                E.Param = LightingParam.LightingParamToJsonToBase64String();
+                excuteParam.Method = DeviceMethod.V_SetBack_NormalEffect;
+                var lightingParam = new LightingParam();
+                lightingParam.Param = V_Back_SimpleViewModel.MapRealLed_BaseLightingParam;
+                excuteParam.Param = lightingParam.LightingParamToJsonToBase64String();
             }
             else
             {
-                E.Method = DeviceMethod.V_SetFront_NormalEffect;
-                var LightingParam = new LightingParam();
-                LightingParam.Param = V_Front_SimpleViewModel.MapRealLed_BaseLightingParam;
-                E.Param = LightingParam.LightingParamToJsonToBase64String();
+                excuteParam.Method = DeviceMethod.V_SetFront_NormalEffect;
+                var lightingParam = new LightingParam();
+                lightingParam.Param = V_Front_SimpleViewModel.MapRealLed_BaseLightingParam;
+                excuteParam.Param = lightingParam.LightingParamToJsonToBase64String();
             }
             try
             {
-                LightingServiceApi.Excute(E);
+                LightingServiceApi.Excute(excuteParam);
             }
             catch (System.Exception e)
             {
@@ -156,17 +156,17 @@ namespace nordeTia.DynamikLight.ViewModels.GCardViewModels
 
         void SaveAll()
         {
-            var E = new ExcuteParam() { Id = LightingDeviceInfo.Id };
-            var LightingParam = new LightingParam2();
-            E.Method = DeviceMethod.V_SetALL_FrontAndBackNormalEffect;
+            var excuteParam = new ExcuteParam() { Id = LightingDeviceInfo.Id };
+            var lightingParam = new LightingParam2();
+            excuteParam.Method = DeviceMethod.V_SetALL_FrontAndBackNormalEffect;
             // Front goes in Param1 and back in Param2. Swapping them would send each zone the
             // other's settings.
-            LightingParam.Param1 = V_Front_SimpleViewModel.MapRealLed_BaseLightingParam;
-            LightingParam.Param2 = V_Back_SimpleViewModel.MapRealLed_BaseLightingParam;
-            E.Param = LightingParam.LightingParamToJsonToBase64String();
+            lightingParam.Param1 = V_Front_SimpleViewModel.MapRealLed_BaseLightingParam;
+            lightingParam.Param2 = V_Back_SimpleViewModel.MapRealLed_BaseLightingParam;
+            excuteParam.Param = lightingParam.LightingParamToJsonToBase64String();
             try
             {
-                LightingServiceApi.Excute(E);
+                LightingServiceApi.Excute(excuteParam);
             }
             catch (System.Exception e)
             {
