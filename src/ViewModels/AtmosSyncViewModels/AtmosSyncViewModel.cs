@@ -499,11 +499,9 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 //设备类型
                 if (IsEnableGCard)
                 {
-                    // The masks 0x01, 0x02 and 0x10 must stay equal to the LightingDeviceType
-                    // flags that the getter ORs into ConnectedDevices. A device type the service
-                    // did not report at startup is always set to disconnected, whatever the preset
-                    // holds.
-                    IsConnectGCard = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x01);
+                    // A device type the service did not report at startup is always set to
+                    // disconnected, whatever the preset holds.
+                    IsConnectGCard = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.GraphicsCard);
                 }
                 else
                 {
@@ -512,7 +510,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
                 if (IsEnableMBoard)
                 {
-                    IsConnectMBoard = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x02);
+                    IsConnectMBoard = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.MotherBoard);
                 }
                 else
                 {
@@ -521,7 +519,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
                 if (IsEnableDRAM)
                 {
-                    IsConnectDRAM = Convert.ToBoolean((int)atmosSyncLightingParam.ConnectedDevices & 0x10);
+                    IsConnectDRAM = Convert.ToBoolean(atmosSyncLightingParam.ConnectedDevices & LightingDeviceType.DRAM);
                 }
                 else
                 {
@@ -976,11 +974,10 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
         {
             try
             {
-                AtmosSyncLightingParam atmosSyncLightingParam = Real_AtmosSyncLightingParam;
                 ExcuteParamAtmosSync excuteParamAtmosSync = new ExcuteParamAtmosSync
                 {
                     Method = DeviceMethod.AtmosSync_SetParam,
-                    Param = Utils.Utils.LightingParamToJsonToBase64String(atmosSyncLightingParam),
+                    Param = Utils.Utils.LightingParamToJsonToBase64String(Real_AtmosSyncLightingParam),
                 };
                 // The bar LED count is written to the mainboard before the parameters are sent,
                 // and only while a mainboard is connected.
@@ -1280,12 +1277,10 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
 
         protected Device_BaseConfig CreateConfig(string name)
         {
-            AtmosSync_Config atmosSync_Config = new AtmosSync_Config()
+            return new AtmosSync_Config()
             {
                 Name = name
             };
-
-            return atmosSync_Config;
         }
         private int editMode = 0;
 
@@ -1350,8 +1345,7 @@ namespace nordeTia.DynamikLight.ViewModels.AtmosSyncViewModels
                 }
                 else if (editMode == 1)
                 {
-                    Device_BaseConfig device_BaseConfig = null;
-                    device_BaseConfig = CreateConfig(args.Text);
+                    Device_BaseConfig device_BaseConfig = CreateConfig(args.Text);
                     if (device_BaseConfig != null)
                     {
                         if (Configs == null)
