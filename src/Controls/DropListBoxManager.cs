@@ -82,7 +82,7 @@ namespace nordeTia.DynamikLight.Controls
             if (hit == null)
                 return;
 
-            ListBoxItem item = Utils.FindVisualParent<ListBoxItem>(hit.VisualHit);
+            ListBoxItem item = VisualTreeUtils.FindVisualParent<ListBoxItem>(hit.VisualHit);
 
             if (item == null)
                 return;
@@ -121,7 +121,7 @@ namespace nordeTia.DynamikLight.Controls
 
             // The drop target is the entry whose visual contains the hit point. Dropping on empty
             // space or on the dragged entry itself changes nothing.
-            ListBoxItem target = Utils.FindVisualParent<ListBoxItem>(hit.VisualHit);
+            ListBoxItem target = VisualTreeUtils.FindVisualParent<ListBoxItem>(hit.VisualHit);
 
             if (target == null)
                 return;
@@ -173,7 +173,7 @@ namespace nordeTia.DynamikLight.Controls
                     return;
 
                 //We've got something, so let's check if it is a ListBoxItem.
-                ListBoxItem item = Utils.FindVisualParent<ListBoxItem>(hit.VisualHit);
+                ListBoxItem item = VisualTreeUtils.FindVisualParent<ListBoxItem>(hit.VisualHit);
 
                 //If the item is not a ListBoxItem, leave.
                 if (item == null || item.Content != listBox.SelectedItem)

@@ -3,7 +3,7 @@ using System.Windows.Media;
 
 namespace nordeTia.DynamikLight.Controls
 {
-    internal static class Utils
+    internal static class VisualTreeUtils
     {
         /// <summary>
         /// Walks up the visual tree and returns the first element of the given type.
