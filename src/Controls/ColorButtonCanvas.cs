@@ -28,7 +28,7 @@ namespace nordeTia.DynamikLight.Controls
         {
             // A non-null brush with alpha 1 makes empty areas of the canvas hit-testable, so a
             // drag can start there while staying practically invisible.
-            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte)0x01, (byte)0x00, (byte)0x00, (byte)0x00));
+            Background = new SolidColorBrush(System.Windows.Media.Color.FromArgb(0x01, 0x00, 0x00, 0x00));
         }
         /// <summary>
         /// Button centres are captured in screen coordinates once, at press time. Buttons that move

@@ -97,7 +97,7 @@ namespace nordeTia.DynamikLight.Controls
             {
                 foreach (var w in ButtonGroups[GroupName])
                 {
-                    if (((w != null) && (w.IsAlive == true)) && (w.Target != (System.Object)this))
+                    if (((w != null) && (w.IsAlive == true)) && (w.Target != this))
                     {
                         (w.Target as ToggleButtonEx).IsChecked = false;
                     }
@@ -116,7 +116,7 @@ namespace nordeTia.DynamikLight.Controls
                     bool hasOther = false;
                     foreach (var w in ButtonGroups[GroupName])
                     {
-                        if (((w != null) && (w.IsAlive == true)) && (w.Target != (System.Object)this))
+                        if (((w != null) && (w.IsAlive == true)) && (w.Target != this))
                         {
                             if ((w.Target as ToggleButtonEx).IsChecked == true)
                             {
