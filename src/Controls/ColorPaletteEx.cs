@@ -170,11 +170,9 @@ namespace nordeTia.DynamikLight.Controls
                     // used as the gradients' far end.
                     var gR = new Hsv { H = hsv.H, S = 1, V = 1 }.ToRgb();
 
-                    var gsc = colorPalette.gradientStopS;
-                    var gvc = colorPalette.gradientStopV;
                     Color color = new Color { A = 0xFF, R = (byte)gR.R, G = (byte)gR.G, B = (byte)gR.B };
-                    gsc.Color = color;
-                    gvc.Color = color;
+                    colorPalette.gradientStopS.Color = color;
+                    colorPalette.gradientStopV.Color = color;
                 }
 
                 if (colorPalette.ColorChangedEvent != null)
@@ -231,11 +229,9 @@ namespace nordeTia.DynamikLight.Controls
 
             var gR = new Hsv { H = hsv.H, S = 1, V = 1 }.ToRgb();
 
-            var gs = gradientStopS;
-            var gv = gradientStopV;
             Color color = new Color { A = 0xFF, R = (byte)gR.R, G = (byte)gR.G, B = (byte)gR.B };
-            gv.Color = color;
-            gs.Color = color;
+            gradientStopV.Color = color;
+            gradientStopS.Color = color;
 
             IsInputRgb = false;
 
@@ -258,11 +254,9 @@ namespace nordeTia.DynamikLight.Controls
 
                 var gR = new Hsv { H = value, S = 1, V = 1 }.ToRgb();
 
-                var gs = gradientStopS;
-                var gv = gradientStopV;
                 Color color = new Color { A = 0xFF, R = (byte)gR.R, G = (byte)gR.G, B = (byte)gR.B };
-                gv.Color = color;
-                gs.Color = color;
+                gradientStopV.Color = color;
+                gradientStopS.Color = color;
             }
         }
     }

@@ -50,9 +50,7 @@ namespace nordeTia.DynamikLight.Controls
             IsEditable = false;
             if (TextFinished != null && textBox != null)
             {
-                var text = textBox.Text;
-                var t = text.Trim();
-                TextFinished(this, new TextEventArgs(t));
+                TextFinished(this, new TextEventArgs(textBox.Text.Trim()));
             }
         }
         void TexBoxKeyDown(object sender, KeyEventArgs e)
