@@ -109,12 +109,12 @@ namespace nordeTia.DynamikLight.ViewModels
                 }
 
                 // Polls about every 500 ms. Updating and initializing keep waiting and only change
-                // the text. Code 0 or any other code ends the wait without an error.
+                // the text. Success or any other code ends the wait without an error.
                 while (true)
                 {
 
                     var result = LightingServiceApi.ServerStatus();
-                    if (result.Code == 0)
+                    if (result.Code == ErrorCode.Success)
                     {
                         Execute.OnUIThreadSync(() =>
                        {
